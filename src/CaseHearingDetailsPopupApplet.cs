@@ -3,7 +3,6 @@ using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.Core.Data.Paging;
-using Welririx.Core.Security;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 
@@ -252,7 +251,7 @@ namespace Welririx.CDR.CodeEnforcement
 
             // Execute the SQL, and get back the results.
             DataSetPager myPager = null;
-            myResult = mySqlBuilder.ExecuteSql(ref myPager);
+            myResult = mySqlBuilder.ExecuteSql(out myPager);
 
             if(myResult.IsSuccess)
             {

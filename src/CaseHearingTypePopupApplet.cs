@@ -109,7 +109,7 @@ namespace Welririx.CDR.CodeEnforcement
                 SaveStateValue(HEARINGTYPE, strHearingType);
             }
 
-            nResult = base.InitView();
+            nResult = InitView();
 
             return nResult;
         }

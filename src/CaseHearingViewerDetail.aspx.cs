@@ -9,14 +9,13 @@ using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Drivers;
 
 namespace Welririx.CDR.CodeEnforcement
 {
 	public partial class CaseHearingViewerDetail : InfoViewerPage
 	{
         protected NavigationBar nbDetail;
-        protected TabPane tpApplicationDetail;
+        protected TabPane tpViewerDetail;
 
 
         /// <summary>

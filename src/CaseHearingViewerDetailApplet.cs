@@ -1,5 +1,4 @@
 using Welririx.Core.Business;
-using Welririx.Core.AccessControl;
 using Welririx.Core.Data;
 using Welririx.Core;
 using Welririx.UI.Web;

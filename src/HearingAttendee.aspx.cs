@@ -4,7 +4,6 @@ using Welririx.UI.Web.Controls;
 using Welririx.UI.Web;
 using Welririx.Core;
 using System.Web.UI.WebControls;
-using Welririx.Data.DataReader;
 using Welririx.Core.Data;
 using Welririx.UI.Web.Events;
 

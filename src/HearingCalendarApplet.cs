@@ -3,8 +3,6 @@ using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Calendar;
 using Welririx.Core.Data;
-using Welririx.Core.Exceptions;
-using Welririx.Core.TransactionManager;
 using Welririx.CDR.CodeEnforcement;
 using Welririx.CDR.Common;
 using Welririx.UI.Web;
@@ -52,10 +50,7 @@ namespace Welririx.CDR.CodeEnforcement
 
                 if (result.IsSuccess && col.Count > 0)
                 {
-                    // The loop stops before EndRange, so the last day is never counted even though
-                    // the query includes it up to 23:59:59; a range of the 1st to the 31st yields
-                    // summaries for the 1st to the 30th.
-                    for (DateTime d = oItems.BeginRange; d < oItems.EndRange; d = d.AddDays(1))
+                    for (DateTime d = oItems.BeginRange; d.Date <= oItems.EndRange.Date; d = d.AddDays(1))
                     {
                         int i = 0;
                         foreach (ICaseHearing t in col)

@@ -10,12 +10,9 @@ using System.Web.UI.HtmlControls;
 using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.Core.Business;
-using Welririx.Core.AccessControl;
-using Welririx.Core.Reports;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.UI.Web.UIResourceManagement;
 using Welririx.Validate;
 using Welririx.CDR;
 
@@ -55,7 +52,7 @@ namespace Welririx.CDR.CodeEnforcement
 		public override Result InitView()
 		{
 			Result oResult = Result.Success;
-			    oResult = OpenWindow( ((VisualApplet)this).PageUrl, 800, 636 );
+			    oResult = OpenWindow( PageUrl, 800, 636 );
 			return oResult;
 		}
 
@@ -1497,7 +1494,7 @@ namespace Welririx.CDR.CodeEnforcement
 				}
 				else
 				{
-					GridState gridState			= GetControlValContaining<GridState>( GetDecoratedName( m_LOG_GRID_ID ) );
+					GridState gridState			= GetControlValueContaining<GridState>( GetDecoratedName( m_LOG_GRID_ID ) );
 					if( gridState!=null)
 					{
 						gridState.CanAdd		= bCanAdd;

@@ -8,7 +8,6 @@ using Welririx.Search;
 using Welririx.Security;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.Core.Activation;
 
 
 
@@ -326,7 +325,7 @@ namespace Welririx.CDR.CodeEnforcement
                         result = PerformSearch();
                         if (result.IsSuccess)
                         {
-                            GridState resultGrid = GetControlValContaining(m_HEARING_GRID_ID) as GridState;
+                            GridState resultGrid = GetControlValueContaining(m_HEARING_GRID_ID) as GridState;
                             if (grid != null) result = grid.ClearSelections();
                         }
                     }
@@ -606,9 +605,12 @@ namespace Welririx.CDR.CodeEnforcement
 				if (noResult != null && (bool)noResult) {
                     // add WhereOp to get only hearings with empty result
                     DBOperativeCollection whereOps = new DBOperativeCollection();
-                    // Adds a filter for hearings whose result code is null, applied on top of the
-                    // normal search criteria.
-                    whereOps.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "CaseHearing.HearingResult.Code", ComparisonOperator.Null, "null"));
+                    // Adds a filter for hearings whose result code is null or a single space,
+                    // applied on top of the normal search criteria.
+                    DBOperativeCollection noResultOps = new DBOperativeCollection();
+                    noResultOps.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "CaseHearing.HearingResult.Code", ComparisonOperator.Null, "null"));
+                    noResultOps.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "CaseHearing.HearingResult.Code", ComparisonOperator.EqualTo, " "));
+                    whereOps.Add(new IDOpNestCollection(noResultOps, Concatinator.Or, Concatinator.And));
                     result = PerformSearchAddingWhereOps(whereOps);
 				} else {
 					result = base.PerformSearch();

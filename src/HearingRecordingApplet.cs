@@ -1,13 +1,11 @@
 using System;
 using Welririx.Core;
-using Welririx.Core.AppObject;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Core;
-using Welririx.Core.AccessControl;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.CDR.CodeEnforcement;
+using Welririx.UI.Web.Events;
 
 namespace Welririx.CDR.CodeEnforcement
 {

@@ -3,12 +3,10 @@ using System.Collections;
 using System.Security.Policy;
 using Welririx.Core;
 using Welririx.Core.Data;
-using Welririx.Core.AppObject;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 using Welririx.CDR.CodeEnforcement;
-using Welririx.Core.AccessControl;
 using Welririx.Search;
 
 	namespace Welririx.CDR.CodeEnforcement

@@ -1,0 +1,2 @@
+<%@ Control %>
+<Label ID="lblNoAccess" Text="You have no access to this hearing." />

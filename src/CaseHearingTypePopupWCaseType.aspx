@@ -1,0 +1,16 @@
+<%@ Page Inherits="Welririx.CDR.CodeEnforcement.CaseHearingTypePopupWCaseType" %>
+<NavigationBar ID="NavigationBar1" />
+<EditBox ID="ebHearingType" Bind="CaseHearingType.HearingType" />
+<EditBox ID="ebCaseType" />
+<CheckBox ID="ckEffectiveOnly" Value="true" />
+<Button ID="btnSearch" />
+<Button ID="btnClear" />
+<Grid ID="gdSearch">
+	<GridColumn ID="gridColumn1" Bind="CaseHearingType.HearingTypeKey" />
+	<GridColumn ID="gcCaseType" Bind="CaseHearingType.CaseType.CaseType" />
+	<GridColumn Bind="CaseHearingType.HearingType" />
+	<GridColumn ID="gcDescription" Bind="CaseHearingType.Description" />
+	<GridColumn Bind="CaseHearingType.EffectiveDate" />
+	<GridColumn Bind="CaseHearingType.ExpireDate" />
+	
+</Grid>

@@ -1,0 +1,2 @@
+<%@ Control Inherits="Welririx.CDR.CodeEnforcement.CaseHearingViewerDetailCommentsTab" %>
+<HTMLComments ID="hcComments" Bind="HearingDetail.Comments" />

@@ -1,0 +1,2 @@
+<%@ Control %>
+<AttachmentsCtl ID="AttachmentsCtl1" />
