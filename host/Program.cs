@@ -115,10 +115,10 @@ namespace Welririx.Hearings.Host
 				foreach (DetailCalendarItem i in items.Detail) b.Log.Add("  " + i.Key + " " + i.Start.ToString("yyyy-MM-dd HH:mm") + " " + i.Type + " - " + i.Description);
 				if (items.CanReschedule) b.Log.Add("  reschedulable: " + items.RescheduleText);
 			}
-			b.Refresh();
+			b.Finish(r);
 			foreach (DetailCalendarItem i in s_NoItems.Detail) b.Log.Add("  rescheduled " + i.Key + " " + i.Start.ToString("yyyy-MM-dd HH:mm") + (i.CanReschedule ? " (reschedulable)" : ""));
 			s_NoItems.Detail.Clear();
-			return r.HasFailed ? "result: " + r.Description : null;
+			return null;
 		}
 	}
 }

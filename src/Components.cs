@@ -149,7 +149,7 @@ namespace Welririx.CDR.CodeEnforcement
 					}
 					foreach (HearingDetail detail in hearing.Details)
 					{
-						r += detail.DeleteWithLog();
+						r += detail.Delete();
 					}
 					r += hearing.Delete();
 				}
@@ -390,7 +390,8 @@ namespace Welririx.CDR.CodeEnforcement
 			return Result.Success;
 		}
 
-		internal Result DeleteWithLog()
+		/// <summary>Deletes the detail with its change log.</summary>
+		public override Result Delete()
 		{
 			HearingDetailLogCollection logs = new HearingDetailLogCollection { User = User, HearingDetail = HearingDetailKey };
 			Result r = logs.Load();
@@ -398,7 +399,7 @@ namespace Welririx.CDR.CodeEnforcement
 			{
 				r += log.Delete();
 			}
-			return r + Delete();
+			return r + base.Delete();
 		}
 	}
 

@@ -113,6 +113,7 @@ namespace Welririx.UI.Web
 		public readonly List<Window> Windows = new List<Window>();
 		public readonly List<VisualApplet> Applets = new List<VisualApplet>();
 		public readonly List<string> Log = new List<string>();
+		private readonly List<Func<Result>> m_Loads = new List<Func<Result>>();
 		private VisualApplet m_Asking;
 		private EventDelegate m_Answer;
 		private static readonly Dictionary<Type, Type> s_PageTypes = new Dictionary<Type, Type>();
@@ -137,8 +138,7 @@ namespace Welririx.UI.Web
 		{
 			VisualApplet a = Create(moniker, null, null);
 			Log.Add("applet started: " + a.GetType().Name);
-			Report(InitView(a, args));
-			Refresh();
+			Finish(InitView(a, args));
 			return a;
 		}
 
@@ -212,7 +212,10 @@ namespace Welririx.UI.Web
 			if (r != null && r.HasFailed) Log.Add("result: " + r.Description);
 		}
 
-		/// <summary>Opens a window on the applet's view and runs the applet's InitialLoad.</summary>
+		/// <summary>
+		/// Opens a window on the applet's view. As in the browser, the page loads (InitialLoad, then its
+		/// containers and first tabs) after the request that opened it.
+		/// </summary>
 		internal Result Show(VisualApplet a, string url, int width, int height, string title)
 		{
 			Window w = new Window { Url = url, Width = width, Height = height, Title = title, Applet = a };
@@ -220,6 +223,13 @@ namespace Welririx.UI.Web
 			a.VContext.Window = w;
 			w.Page = LoadView(w, a, url, null, url.EndsWith(".ascx") ? Path.GetFileNameWithoutExtension(url) + "_" : "");
 			Log.Add("window opened: " + url + " (" + width + "x" + height + ") \"" + title + "\"");
+			m_Loads.Add(() => Windows.Contains(w) ? Load(w, a) : Result.Success);
+			return Result.Success;
+		}
+
+		private Result Load(Window w, VisualApplet a)
+		{
+			a.VContext.Window = w;
 			Result r = a.InitialLoad();
 			RefreshGrids(w);
 			foreach (UserControlContainer ucc in w.Controls.Values.OfType<UserControlContainer>().Where(u => !string.IsNullOrEmpty(u.AppletMoniker)).ToList())
@@ -227,7 +237,7 @@ namespace Welririx.UI.Web
 				ContainedVisualApplet c = (ContainedVisualApplet)Create(ucc.AppletMoniker, a, null);
 				r += c.InitViewEx(ucc.Value, ucc);
 			}
-			foreach (TabPane pane in w.Controls.Values.OfType<TabPane>())
+			foreach (TabPane pane in w.Controls.Values.OfType<TabPane>().ToList())
 			{
 				TabPage first = pane.Controls.OfType<TabPage>().FirstOrDefault();
 				if (first != null && !first.Loaded && a.GetType().GetMethod(first.Method ?? "") != null) r += ShowTab(w, first);
@@ -335,7 +345,7 @@ namespace Welririx.UI.Web
 				else if (!string.IsNullOrEmpty(b.Type)) b.ValueType = Type.GetType("System." + b.Type);
 				else if (!string.IsNullOrEmpty(b.Bind) && b.Bind.Contains(".")) b.ValueType = ColumnType(b.Bind);
 				if (b is CheckBox) b.ValueType = typeof(bool);
-				b.Value = Binding.Convert(b.Value ?? (b.ValueType == typeof(string) ? null : ""), b.ValueType);
+				b.Value = Binding.Convert(b.Value ?? "", b.ValueType);
 			}
 			object value;
 			if (!b.Posted && Binding.TryRead(b.Owner, b.Bind, out value)) b.Value = value;
@@ -396,19 +406,26 @@ namespace Welririx.UI.Web
 			a.VContext.SourceID = from == null ? null : (w.FindKey(from) ?? from);
 			Result r = Invoke(a, method, args);
 			foreach (Grid g in w.Controls.Values.OfType<Grid>()) g.State.DeletedKeys.Clear();
-			return Done(r);
+			return Finish(r);
 		}
 
-		private Result Done(Result r)
+		/// <summary>Ends a request: the pages it opened load, failures are reported, bound controls show their values.</summary>
+		public Result Finish(Result r)
 		{
 			Report(r);
+			while (m_Loads.Count > 0)
+			{
+				Func<Result> load = m_Loads[0];
+				m_Loads.RemoveAt(0);
+				Report(load());
+			}
 			Refresh();
 			return r;
 		}
 
 		private Result Fail(string message)
 		{
-			return Done(new Result(1000, ResultSeverity.Error, message));
+			return Finish(new Result(1000, ResultSeverity.Error, message));
 		}
 
 		public Result Set(string id, string value)
@@ -457,7 +474,7 @@ namespace Welririx.UI.Web
 			Grid g = Top == null ? null : Top.Find(grid) as Grid;
 			GridState.GridRow row = g == null ? null : g.State.Rows.Cast<GridState.GridRow>().FirstOrDefault(r => KeyText(r) == key);
 			if (row == null || string.IsNullOrEmpty(g.Zoom)) return Fail("no zoom on " + key + " in " + grid);
-			return Done(g.Owner.CallChildApplet(g.Zoom, null, row.Cells[0].Value));
+			return Finish(g.Owner.CallChildApplet(g.Zoom, null, row.Cells[0].Value));
 		}
 
 		private Result ShowTab(Window w, TabPage tab)
@@ -475,7 +492,7 @@ namespace Welririx.UI.Web
 			TabPage tab = Top == null ? null : Top.Find(tabPageId) as TabPage;
 			if (tab == null) return Fail("no tab " + tabPageId);
 			Post(Top);
-			return Done(ShowTab(Top, tab));
+			return Finish(ShowTab(Top, tab));
 		}
 
 		internal void Ask(VisualApplet applet, EventDelegate answer)
@@ -491,7 +508,7 @@ namespace Welririx.UI.Web
 			m_Answer = null;
 			Post(Top);
 			m_Asking.VContext.Window = Top;
-			return Done(answer(button));
+			return Finish(answer(button));
 		}
 
 		private InfoViewerApplet Viewer()
@@ -503,20 +520,20 @@ namespace Welririx.UI.Web
 		{
 			if (Viewer() == null) return Fail("no info viewer");
 			Post(Top);
-			return Done(Viewer().InfoPreviousButtonClicked(key, false));
+			return Finish(Viewer().InfoPreviousButtonClicked(key, false));
 		}
 
 		public Result Next(object key)
 		{
 			if (Viewer() == null) return Fail("no info viewer");
 			Post(Top);
-			return Done(Viewer().InfoNextButtonClicked(key, false));
+			return Finish(Viewer().InfoNextButtonClicked(key, false));
 		}
 
 		public Result Edit()
 		{
 			if (Viewer() == null) return Fail("no info viewer");
-			return Done(Viewer().InfoEditButtonClicked("btnEdit"));
+			return Finish(Viewer().InfoEditButtonClicked("btnEdit"));
 		}
 
 		/// <summary>
