@@ -48,11 +48,10 @@ namespace Welririx.CDR.CodeEnforcement
 		/// </summary>
 		public Result AddHearing()
 		{
-			Result r = BeginTransaction();
-			try
+			return InTransaction(() =>
 			{
 				HearingResult.Code = HearingResult.Code.Trim().Length == 0 ? " " : HearingResult.Code;
-				r += Add();
+				Result r = Add();
 				foreach (CaseHearingAttendee attendee in HearingAttendees)
 				{
 					attendee.CaseHearing.CaseHearingKey = CaseHearingKey;
@@ -65,14 +64,24 @@ namespace Welririx.CDR.CodeEnforcement
 					log.HearingLogKey = 0;
 					r += log.Add();
 				}
-				r += r.IsSuccess ? CommitTransaction() : RollBackTransaction();
+				return r;
+			});
+		}
+
+		/// <summary>Runs the work in one transaction: committed when it succeeds, else rolled back.</summary>
+		private Result InTransaction(Func<Result> work)
+		{
+			Result r = BeginTransaction();
+			try
+			{
+				r += work();
+				return r + (r.IsSuccess ? CommitTransaction() : RollBackTransaction());
 			}
 			catch (Exception)
 			{
 				RollBackTransaction();
 				throw;
 			}
-			return r;
 		}
 
 		/// <summary>
@@ -81,22 +90,14 @@ namespace Welririx.CDR.CodeEnforcement
 		/// </summary>
 		public Result UpdateHearing()
 		{
-			Result r = BeginTransaction();
-			try
+			return InTransaction(() =>
 			{
-				r += Update();
+				Result r = Update();
 				CaseHearingAttendeeCollection storedAttendees = new CaseHearingAttendeeCollection { User = User, CaseHearing = CaseHearingKey };
 				r += Synchronize(HearingAttendees, storedAttendees, item => ((CaseHearingAttendee)item).CaseHearing.CaseHearingKey = CaseHearingKey);
 				CaseHearingLogCollection storedLogs = new CaseHearingLogCollection { User = User, CaseHearing = CaseHearingKey };
-				r += Synchronize(HearingLogs, storedLogs, item => ((CaseHearingLog)item).CaseHearing = this);
-				r += r.IsSuccess ? CommitTransaction() : RollBackTransaction();
-			}
-			catch (Exception)
-			{
-				RollBackTransaction();
-				throw;
-			}
-			return r;
+				return r + Synchronize(HearingLogs, storedLogs, item => ((CaseHearingLog)item).CaseHearing = this);
+			});
 		}
 
 		private static Result Synchronize(IComponentCollection items, IComponentCollection stored, Action<IComponent> attach)
@@ -133,9 +134,9 @@ namespace Welririx.CDR.CodeEnforcement
 		/// </summary>
 		public Result DeleteMultipleHearings(ArrayList keys)
 		{
-			Result r = BeginTransaction();
-			try
+			return InTransaction(() =>
 			{
+				Result r = Result.Success;
 				foreach (object key in keys)
 				{
 					CaseHearing hearing = new CaseHearing { User = User, CaseHearingKey = Converter.CastToInt(key) };
@@ -153,14 +154,8 @@ namespace Welririx.CDR.CodeEnforcement
 					}
 					r += hearing.Delete();
 				}
-				r += r.IsSuccess ? CommitTransaction() : RollBackTransaction();
-			}
-			catch (Exception)
-			{
-				RollBackTransaction();
-				throw;
-			}
-			return r;
+				return r;
+			});
 		}
 
 		/// <summary>
