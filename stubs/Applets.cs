@@ -24,8 +24,7 @@ namespace Welririx.UI.Web
 {
 	public enum PageValidationMode
 	{
-		Page,
-		Tab
+		Page
 	}
 
 	/// <summary>The request an applet runs in: its instance, the user's session, the window and the control that raised the event.</summary>

@@ -240,7 +240,7 @@ namespace Welririx.UI.Web
 			foreach (TabPane pane in w.Controls.Values.OfType<TabPane>().ToList())
 			{
 				TabPage first = pane.Controls.OfType<TabPage>().FirstOrDefault();
-				if (first != null && !first.Loaded && a.GetType().GetMethod(first.Method ?? "") != null) r += ShowTab(w, first);
+				if (first != null && !first.Loaded && Method(a, first.Method) != null) r += ShowTab(w, first);
 			}
 			a.VContext.Window = w;
 			return r;
@@ -388,11 +388,16 @@ namespace Welririx.UI.Web
 			}
 		}
 
+		private static MethodInfo Method(VisualApplet a, string name)
+		{
+			return a.GetType().GetMethods().FirstOrDefault(m => m.Name == name);
+		}
+
 		/// <summary>The applet of a window that has that public method: the window's own, else one contained in it.</summary>
 		private VisualApplet Target(Window w, string method)
 		{
-			if (w.Applet.GetType().GetMethods().Any(m => m.Name == method)) return w.Applet;
-			return w.Contained.FirstOrDefault(c => c.GetType().GetMethods().Any(m => m.Name == method)) ?? w.Applet;
+			if (Method(w.Applet, method) != null) return w.Applet;
+			return w.Contained.FirstOrDefault(c => Method(c, method) != null) ?? w.Applet;
 		}
 
 		/// <summary>Raises an event on the top window's applet, with that window's control values.</summary>
@@ -480,7 +485,7 @@ namespace Welririx.UI.Web
 		private Result ShowTab(Window w, TabPage tab)
 		{
 			VisualApplet a = Applets.FirstOrDefault(x => x.VContext.InstanceId == tab.AppletId) ?? w.Applet;
-			MethodInfo m = a.GetType().GetMethod(tab.Method ?? "");
+			MethodInfo m = Method(a, tab.Method);
 			if (m == null) return Fail("no method for tab " + tab.ID);
 			a.VContext.Window = w;
 			a.VContext.SourceID = w.FindKey(tab.Parent.ID);
@@ -549,7 +554,7 @@ namespace Welririx.UI.Web
 			if (args.Length > 0 && args[0] is string && Top != null)
 			{
 				VisualApplet t = Target(Top, (string)args[0]);
-				if (t.GetType().GetMethod((string)args[0]) != null)
+				if (Method(t, (string)args[0]) != null)
 				{
 					t.VContext.Window = Top;
 					return Invoke(t, (string)args[0], args.Skip(1).ToArray());

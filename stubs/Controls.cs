@@ -348,13 +348,11 @@ namespace Welririx.UI.Web.Controls
 	{
 		public enum MessageBoxType
 		{
-			Information,
 			Question
 		}
 
 		public enum MessageBoxButton
 		{
-			OK,
 			YesNo
 		}
 	}

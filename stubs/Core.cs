@@ -27,13 +27,11 @@ namespace Welririx.Core
 		public int Code { get; private set; }
 		public ResultSeverity Severity { get; private set; }
 		public string Description { get; private set; }
-		public object Source { get; private set; }
 
 		public Result(int code, ResultSeverity severity, string message) : this(null, code, severity, message) {}
 
 		public Result(object source, int code, ResultSeverity severity, string message)
 		{
-			Source = source;
 			Code = code;
 			Severity = severity;
 			Description = message ?? "";
@@ -54,16 +52,11 @@ namespace Welririx.Core
 			if (b == null) return a;
 			return b.Rank > a.Rank ? b : a;
 		}
-
-		public override string ToString()
-		{
-			return Severity + " " + Code + ": " + Description;
-		}
 	}
 
 	public static class Converter
 	{
-		public static string String_Empty = "";
+		public const string String_Empty = "";
 
 		public static int CastToInt(object value)
 		{
@@ -81,7 +74,7 @@ namespace Welririx.Core
 
 	public static class NullDefault
 	{
-		public static string StringDefault = "";
+		public const string StringDefault = "";
 	}
 
 	/// <summary>

@@ -13,7 +13,6 @@ namespace Welririx.Data
 	/// </summary>
 	public class DataProvider
 	{
-		public string DatabasePath { get { return Database.Path; } }
 	}
 
 	public class TableInfo
