@@ -45,7 +45,6 @@ namespace Welririx.Core.Data
 
 	public class IDOperativeByCommonID : DBOperative
 	{
-		public string Schema { get; private set; }
 		public string CommonID { get; private set; }
 		public ComparisonOperator Operator { get; private set; }
 		private readonly object m_Value;
@@ -53,7 +52,6 @@ namespace Welririx.Core.Data
 
 		public IDOperativeByCommonID(string schema, string commonId)
 		{
-			Schema = schema;
 			CommonID = commonId;
 		}
 
@@ -70,31 +68,26 @@ namespace Welririx.Core.Data
 		{
 			string col = builder.Column(CommonID);
 			if (!m_HasValue) return col;
-			string p = "@p" + values.Count;
-			switch (Operator)
+			if (Operator == ComparisonOperator.IS_NULL || Operator == ComparisonOperator.IsNull || Operator == ComparisonOperator.Null) return col + " IS NULL";
+			values.Add(Operator == ComparisonOperator.CONTAIN ? "%" + m_Value + "%" : m_Value);
+			return col + " " + SqlOperator(Operator) + " @p" + (values.Count - 1);
+		}
+
+		private static string SqlOperator(ComparisonOperator op)
+		{
+			switch (op)
 			{
-				case ComparisonOperator.IS_NULL:
-				case ComparisonOperator.IsNull:
-				case ComparisonOperator.Null:
-					return col + " IS NULL";
 				case ComparisonOperator.CONTAIN:
-					values.Add("%" + m_Value + "%");
-					return col + " LIKE " + p;
 				case ComparisonOperator.Like:
-					values.Add(m_Value);
-					return col + " LIKE " + p;
+					return "LIKE";
 				case ComparisonOperator.LESS_THAN_EQUAL:
-					values.Add(m_Value);
-					return col + " <= " + p;
+					return "<=";
 				case ComparisonOperator.GREATER_THAN:
-					values.Add(m_Value);
-					return col + " > " + p;
+					return ">";
 				case ComparisonOperator.GREATER_THAN_EQUAL:
-					values.Add(m_Value);
-					return col + " >= " + p;
+					return ">=";
 				default:
-					values.Add(m_Value);
-					return col + " = " + p;
+					return "=";
 			}
 		}
 	}
