@@ -190,10 +190,17 @@ namespace Welririx.UI.Web
 			return c == null ? null : c.Value;
 		}
 
-		public object GetControlValueContaining(string id)
+		/// <summary>The control of that key or ID, else the first whose key contains the ID.</summary>
+		private BoundControl Containing(string id)
 		{
 			BoundControl c = FindControl(id) as BoundControl;
 			if (c == null && id != null && Window != null) c = Window.Controls.Values.OfType<BoundControl>().FirstOrDefault(b => b.Key.Contains(id));
+			return c;
+		}
+
+		public object GetControlValueContaining(string id)
+		{
+			BoundControl c = Containing(id);
 			return c == null ? null : c.Value;
 		}
 
@@ -214,7 +221,7 @@ namespace Welririx.UI.Web
 
 		public Result SetControlValueContaining(string id, object value)
 		{
-			BoundControl c = Window.Controls.Values.OfType<BoundControl>().FirstOrDefault(b => b.Key.Contains(id));
+			BoundControl c = Containing(id);
 			return c == null ? new Result(500, ResultSeverity.Error, "No control " + id) : SetControlValue(c.Key, value);
 		}
 
