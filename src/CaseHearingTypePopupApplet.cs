@@ -35,8 +35,7 @@ namespace Welririx.CDR.CodeEnforcement
         private const string m_Moniker_HearingType = "Welririx.CDR.CodeEnforcement.CaseHearingType";
         private const string m_Moniker_HearingTypeCollection = "Welririx.CDR.CodeEnforcement.CaseHearingTypeCollection";
         /// <summary>
-        /// Filter list reused across searches on this instance; PerformSearch appends to it each
-        /// time and only drops a leading entry whose value is an empty string.
+        /// Filter list of the current search; PerformSearch starts a new one each time.
         /// </summary>
         private DBOperativeCollection wheres;
 
@@ -355,19 +354,8 @@ namespace Welririx.CDR.CodeEnforcement
                     SqlBuilder conditionSQL = new SqlBuilder(conditionHearingType.UserInfo.UsersDefaultProvider);
                     conditionSQL.InitializeQuery();
 
-                    // Reuses the filter list across calls; an empty-string first entry is dropped
-                    // so it is not sent as a condition.
-                    if (wheres == null)
-                    {
-                        wheres = new DBOperativeCollection();
-                    }
-                    else if ((wheres.Count > 0) && (wheres[0].Value != null))
-                    {
-                        if (wheres[0].Value.ToString().Length == 0)
-                        {
-                            wheres.RemoveAt(0);
-                        }
-                    }
+                    // Each search starts from a new filter list.
+                    wheres = new DBOperativeCollection();
 
                     string strHearingType = "";
                     string strCaseType = "";

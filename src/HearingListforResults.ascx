@@ -6,7 +6,7 @@
 <EditBox ID="ebCaseNum" Bind="CaseHearing.Case.CaseNumber" />
 <EditBox ID="ebCaseType" Bind="CaseHearing.Case.CaseType.CaseType" />
 <EditBox ID="ebDocketNum" Bind="CaseHearing.DocketNumber" />
-<EditBox ID="ebHearingType" Bind="CaseHearing.HearingType" />
+<EditBox ID="ebHearingType" Bind="CaseHearing.HearingType" Type="String" />
 <EditBox ID="ebName" Bind="CaseHearing.Name" />
 <EditBox ID="ebLocation" Bind="CaseHearing.Location" />
 <EditBox ID="ebScheduleOn" Bind="CaseHearing.ScheduleDateTime" />

@@ -410,16 +410,20 @@ namespace Welririx.UI.Web
 			return Result.Success;
 		}
 
+		/// <summary>Saves the edited component: refused outside edit mode, and, in Page validation mode, when a Required control is empty.</summary>
 		public virtual Result DefaultUpdateRule()
+		{
+			if (!EditMode) return new Result(1100, ResultSeverity.Error, "Not in edit mode");
+			if (PageValidationMode == PageValidationMode.Page && !ValidatePageControls()) return new Result(1200, ResultSeverity.Error, "The page has fields that are not valid");
+			return DefaultSaveRule();
+		}
+
+		/// <summary>Saves the viewed component and leaves edit mode when that succeeds.</summary>
+		public Result DefaultSaveRule()
 		{
 			Result r = Viewed.Update();
 			EditMode = !r.IsSuccess;
 			return r;
-		}
-
-		public Result DefaultSaveRule()
-		{
-			return DefaultUpdateRule();
 		}
 
 		public object UnwrapArray(object value)
@@ -477,7 +481,8 @@ namespace Welririx.Search
 
 		/// <summary>
 		/// Fills the result grid from its columns' CommonIDs, with a where operative for each filled
-		/// criteria control (text: starts with; a date: that day; others: equal) and the given ones.
+		/// criteria control (text: starts with, or equal on a key column; a date: that day; others: equal)
+		/// and the given ones.
 		/// </summary>
 		public Result PerformSearchAddingWhereOps(DBOperativeCollection ops)
 		{
@@ -489,7 +494,7 @@ namespace Welririx.Search
 			foreach (BoundControl c in w.Controls.Values.OfType<BoundControl>().Where(b => b != grid && b.Owner == this && !string.IsNullOrEmpty(b.Bind)))
 			{
 				object v = c.Value;
-				if (v is string && ((string)v).Trim() != "") where.Add(new IDOperativeByCommonID("", c.Bind, ComparisonOperator.Like, ((string)v).Trim() + "%"));
+				if (v is string && ((string)v).Trim() != "") where.Add(Browser.ColumnType(c.Bind) == typeof(int) ? new IDOperativeByCommonID("", c.Bind, ComparisonOperator.Equal, ((string)v).Trim()) : new IDOperativeByCommonID("", c.Bind, ComparisonOperator.Like, ((string)v).Trim() + "%"));
 				else if (v is DateTime && (DateTime)v != DateTime.MinValue)
 				{
 					where.Add(new IDOperativeByCommonID("", c.Bind, ComparisonOperator.GREATER_THAN_EQUAL, ((DateTime)v).Date));

@@ -352,7 +352,7 @@ namespace Welririx.UI.Web
 		}
 
 		/// <summary>The type of the column a search control's CommonID names.</summary>
-		private static Type ColumnType(string commonId)
+		internal static Type ColumnType(string commonId)
 		{
 			string[] parts = commonId.Split('.');
 			Welririx.Data.TableInfo table = Welririx.Data.Database.Table(parts[0]);

@@ -40,27 +40,37 @@ namespace Welririx.Hearings.Tests
 		}
 
 		[Fact]
-		public void EditWithoutTheUpdateRightIsRefused()
+		public void EditWithoutTheUpdateRightIsRefusedAndSoIsASaveOutsideEditMode()
 		{
 			CreateHearings();
 			Run("user viewer");
 
 			string refused = Run(Viewer + "2", "edit");
+			string saved = Run("set ebLocation Hall", "click DefaultUpdateRule");
 
 			Assert.Contains("message: You have no access to edit this hearing.", refused);
 			Assert.DoesNotContain("edit mode", refused);
+			Assert.Contains("result: Not in edit mode", saved);
+			Assert.NotEqual("Hall", Sql("SELECT Location FROM CaseHearing WHERE CaseHearingKey = 2"));
 		}
 
 		[Fact]
-		public void SaveRefusesAResultCodeNotAllowedForTheTypeAndSavesAnAllowedOneMovingTheCaseOn()
+		public void SaveRefusesAnEmptyRequiredFieldAndAResultCodeNotAllowedForTheTypeAndSavesAnAllowedOneMovingTheCaseOn()
 		{
 			CreateHearings();
 
+			string empty = Run(Viewer + "2", "edit", "set ebScheduleOn \"\"", "click DefaultUpdateRule");
+			int nullSchedules = Convert.ToInt32(Sql("SELECT COUNT(*) FROM CaseHearing WHERE ScheduleDateTime IS NULL"));
+			string emptyStatus = (string)Sql("SELECT CaseInfoStatus FROM \"Case\" WHERE CaseKey = 2");
+			Run("set ebScheduleOn 2026-12-28 09:00");
 			string refused = Run(Viewer + "2", "edit", "tab tabPage2", "set ebResult CONT", "click DefaultUpdateRule");
 			string invalidCode = (string)Sql("SELECT HearingResult FROM CaseHearing WHERE CaseHearingKey = 2");
 			string invalidStatus = (string)Sql("SELECT CaseInfoStatus FROM \"Case\" WHERE CaseKey = 2");
 			Run("set ebResult DISM", "set ebCompleteOn 2026-12-28 11:00", "click DefaultUpdateRule");
 
+			Assert.Contains("validation: tabPage1_ebScheduleOn: Required", empty);
+			Assert.Equal(0, nullSchedules);
+			Assert.Equal("OPEN", emptyStatus);
 			Assert.Contains("validation: tabPage2_ebResult: Invalid Hearing Result", refused);
 			Assert.Equal(" ", invalidCode);
 			Assert.Equal("OPEN", invalidStatus);

@@ -37,6 +37,23 @@ namespace Welririx.Hearings.Tests
 		}
 
 		[Fact]
+		public void HearingTypePopupListsTheTypesInEffectAndTheChosenTypeFiltersTheList()
+		{
+			Run("user clerk");
+			CreateHearing(2, "Shed");
+			CreateHearing(3, "Appeal");
+
+			string popup = Run(Results, "click OnHearingTypePopup from ebHearingType", "show");
+			Run("select gdSearch 3", "click OnSelect");
+			string list = Run("click PerformSearch", "show");
+
+			Assert.Contains("gdSearch: 2 row(s)", popup);
+			Assert.Contains("HearingListforResults_ebHearingType = 3", list);
+			Assert.Contains("gdHearingList: 1 row(s)", list);
+			Assert.Contains("| Appeal |", list);
+		}
+
+		[Fact]
 		public void RecordResultAsksForExactlyOneSelectedHearing()
 		{
 			Run("user clerk");

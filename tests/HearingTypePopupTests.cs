@@ -8,15 +8,23 @@ namespace Welririx.Hearings.Tests
 		private const string Popup = "open Welririx.CDR.CodeEnforcement.CaseHearingTypePopupApplet";
 
 		[Fact]
-		public void PopupWithoutArgumentsListsTypesInEffectAndClosesOnSelectOnlyWithARow()
+		public void PopupWithoutArgumentsListsTypesInEffectSearchesAfreshEachTimeAndClosesOnSelectOnlyWithARow()
 		{
 			string popup = Run("user clerk", Popup, "show");
+			string appeal = Run("set ebHearingType APPEAL", "click PerformSearch", "show");
+			string abate = Run("set ebHearingType ABATE", "click PerformSearch", "show");
+			string expired = Run("set ebHearingType \"\"", "set ckEffectiveOnly false", "click PerformSearch", "show");
 
 			Assert.StartsWith("window CodeEnforcement/CaseHearingTypePopup.aspx", popup);
 			Assert.Contains("gdSearch: 2 row(s)", popup);
 			Assert.Contains("- 2 | ABATE |", popup);
 			Assert.Contains("- 3 | APPEAL |", popup);
 			Assert.DoesNotContain("- 4 |", popup);
+			Assert.Contains("gdSearch: 1 row(s)", appeal);
+			Assert.Contains("- 3 | APPEAL |", appeal);
+			Assert.Contains("gdSearch: 1 row(s)", abate);
+			Assert.Contains("- 2 | ABATE |", abate);
+			Assert.Contains("gdSearch: 3 row(s)", expired);
 
 			Assert.Equal("", Run("click OnSelect"));
 			Assert.Equal("window closed: CodeEnforcement/CaseHearingTypePopup.aspx", Run("select gdSearch 3", "click OnSelect"));
