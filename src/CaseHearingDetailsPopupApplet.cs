@@ -187,12 +187,12 @@ namespace Welririx.CDR.CodeEnforcement
 
             if( gridState.SelectedRows.Count > 0 )
             {
-                // Splits the class name at its last dot, e.g. "A.B.C" gives "A.B" and "C". A
-                // non-empty name without a dot makes LastIndexOf return -1 and Substring throw.
+                // Splits the class name at its last dot, e.g. "A.B.C" gives "A.B" and "C"; a name
+                // without a dot gives "" and the whole name.
                 fullClassName = gridState.SelectedRows[0].Cells["HearingDetailType.ClassName"].Value.ToString();
                 if (fullClassName.Length > 0)
                 {
-                    hearingDetailTypeSelected[0] = fullClassName.Substring(0, fullClassName.LastIndexOf("."));
+                    hearingDetailTypeSelected[0] = fullClassName.Substring(0, Math.Max(0, fullClassName.LastIndexOf(".")));
 
                     hearingDetailTypeSelected[1] = fullClassName.Substring(fullClassName.LastIndexOf(".") + 1);
                 }

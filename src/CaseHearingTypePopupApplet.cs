@@ -365,14 +365,12 @@ namespace Welririx.CDR.CodeEnforcement
                     }
                     else if	(IsSearchFromCaseType == "CaseHearingTypePopupLite")
                     {
-                        // These state reads call ToString on the stored value, so the InitView
-                        // that opened this page must have saved HEARINGTYPE (and CASETYPE for the
-                        // case type page).
-                        strHearingType = GetStateValue(HEARINGTYPE).ToString();
+                        // A hearing type that no InitView saved reads as "".
+                        strHearingType = Converter.CastToString(GetStateValue(HEARINGTYPE));
                     }
 					else if (IsSearchFromCaseType == "CaseHearingTypePopupWCaseType")
                     {
-                        strHearingType = GetStateValue(HEARINGTYPE).ToString();
+                        strHearingType = Converter.CastToString(GetStateValue(HEARINGTYPE));
                         if (strHearingType.Length == 0)
                         {
                             strHearingType = GetControlValueContaining("ebHearingType").ToString();
@@ -383,7 +381,7 @@ namespace Welririx.CDR.CodeEnforcement
                             // what the user types in the box.
                             SaveStateValue(HEARINGTYPE, "");
                         }
-                        strCaseType = GetStateValue(CASETYPE).ToString();
+                        strCaseType = Converter.CastToString(GetStateValue(CASETYPE));
                         if (strCaseType.Length == 0)
                         {
                             strCaseType = GetControlValueContaining("ebCaseType").ToString();

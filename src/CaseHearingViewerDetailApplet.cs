@@ -318,9 +318,10 @@ namespace Welririx.CDR.CodeEnforcement
                 }else
                 {
                     // With neither the control nor its decorated name found, the comments tab is
-                    // filled and the method runs again; this repeats until one of them is found.
+                    // filled, and the method runs again only when that made one of them found.
                     Rule_swpComments();
-                    OnSelectComments();
+                    if (this.FindControl("hcComments") != null || GetDecoratedName("hcComments") != null)
+                        OnSelectComments();
                 }
             }
             return retVal;
@@ -364,7 +365,8 @@ namespace Welririx.CDR.CodeEnforcement
                     {
                         summary1.CaseHearing.Case.Load(); 
                     }
-                    r += summary1.CaseHearing.Case.ProcessNextState();
+                    if (r.IsSuccess)
+                        r += summary1.CaseHearing.Case.ProcessNextState();
                     if (r.IsSuccess)
                     {
                         // The default save rule runs only when both the update and the state

@@ -383,9 +383,8 @@ namespace Welririx.CDR.CodeEnforcement
                     
                     pHearing.HearingType.HearingTypeKey = Converter.CastToInt(this.GetControlValue("ddbHearingType"));
                     result = pHearing.HearingType.LoadByKey();
-                    // This result replaces the one from LoadByKey, so only the load check decides
-                    // the branch below.
-                    result = pHearing.IsHearingMaxLoadOkay(pHearing.HearingType, pHearing.ScheduleDateTime, out bValidFlag);
+                    // A failed load of the hearing type stays in the result and skips the branch below.
+                    result += pHearing.IsHearingMaxLoadOkay(pHearing.HearingType, pHearing.ScheduleDateTime, out bValidFlag);
 
                         if (result.IsSuccess)
                         {

@@ -275,10 +275,10 @@ namespace Welririx.CDR.CodeEnforcement
                 r += hearingAttendee.RollBackTransaction();
               }
             }
-            catch (Exception)
+            catch (Exception e)
             {
-              // An exception rolls back, and the Result returned is whatever was accumulated
-              // before the throw plus the rollback.
+              // An exception rolls back and fails with its message.
+              r = new Result(100, ResultSeverity.Error, e.Message);
               if (hearingAttendee != null)
               {
                 r += hearingAttendee.RollBackTransaction();
@@ -384,8 +384,9 @@ namespace Welririx.CDR.CodeEnforcement
                 r += hearingAttendee.RollBackTransaction();
               }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+              r = new Result(100, ResultSeverity.Error, e.Message);
               if (hearingAttendee != null)
               {
                 r += hearingAttendee.RollBackTransaction();

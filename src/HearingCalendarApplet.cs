@@ -154,7 +154,7 @@ namespace Welririx.CDR.CodeEnforcement
 			hearing.CaseHearingKey = int.Parse(key);
 			result = hearing.LoadByKey();
 
-			if(result.IsSuccess)
+			if(result.IsSuccess && !result.IsNoDataFound)
 			{
 				// Any non-blank employee id is refused with an error and the hearing is left
 				// unchanged; empid must not be null, since Trim is called on it.
@@ -164,9 +164,8 @@ namespace Welririx.CDR.CodeEnforcement
 				}
 				else
 				{
-					// Only the date is kept, so a rescheduled hearing lands at midnight and its
-					// former time of day is lost.
-					hearing.ScheduleDateTime = startDate.Date;
+					// A date without a time keeps the hearing's former time of day.
+					hearing.ScheduleDateTime = startDate.TimeOfDay == TimeSpan.Zero ? startDate.Date + hearing.ScheduleDateTime.TimeOfDay : startDate;
 					result = hearing.Update();
 					
 					if (result.IsSuccess)

@@ -983,9 +983,11 @@ namespace Welririx.CDR.CodeEnforcement
                                         strAccessItemPath = strAccessItemPath.Remove(iLastIndex, strAccessItemPath.Length - iLastIndex);
                                         if (CurrentUser.HaveAccRight(strAccessItemPath + "/Delete", "CDR/Code Enforcement/Status Codes/Hearing/Hearing Detail/Delete/Status/" + oCaseDetail.Case.CaseInfoStatus.Code))                                        
                                         {
-                                            // DeleteGridRows receives the whole grid on each
-                                            // allowed key.
-                                            oResult += DeleteGridRows(oGrid, "Case");
+                                            // Only this allowed key is deleted, and the grid
+                                            // shows the rows that remain.
+                                            oResult += oCaseDetail.Delete();
+                                            oCase.Details.RemoveByKey(nCaseDetailKey);
+                                            oGrid.Refresh(true);
                                         }
                                         else
                                         {       // din't have access, value was added because access items exists in the hierrachy
@@ -1057,7 +1059,8 @@ namespace Welririx.CDR.CodeEnforcement
                                                                             
                                 if (CurrentUser.HaveAccRight(strAccessItemPath + "/Delete", "CDR/Code Enforcement/Status Codes/Hearing/Hearing Detail/Delete/Status/" + oHearingDetail.CaseHearing.Case.CaseInfoStatus.Code))
                                 {
-                                    oResult += DeleteGridRows(oGrid, "CaseHearing");
+                                    oResult += oHearingDetail.Delete();
+                                    ((ICaseHearing)CompList.GetByID(m_HEARING)).Details.RemoveByKey(nHearingDetailKey);
                                 }
                                 else
                                 {       // din't have access, value was added because access items exists in the hierrachy                                    

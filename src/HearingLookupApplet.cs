@@ -477,10 +477,9 @@ namespace Welririx.CDR.CodeEnforcement
             }
             else{
                     ArrayList invalidKeys = new ArrayList();
-                    // Unlike the other actions, the attendee list is shown or the message opened
-                    // even when the access check returned an error. If that happens, invalidKeys
-                    // is left with whatever keys were gathered before the failure.
+                    // A failed access check opens neither the list nor the message.
                     result = CheckAccessControlForSpecificAction("RemoveAttendees", ref invalidKeys);
+                    if(!result.IsSuccess) return result;
                   
                     if(invalidKeys.Count > 0){
                         string tempStr = "";

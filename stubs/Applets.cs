@@ -431,23 +431,6 @@ namespace Welririx.UI.Web
 			object[] a = value as object[];
 			return a != null && a.Length > 0 ? a[0] : value;
 		}
-
-		/// <summary>Deletes the grid's deleted rows from its bound collection and the database.</summary>
-		public Result DeleteGridRows(GridState grid, string compListId)
-		{
-			object source;
-			if (!Binding.TryRead(grid.Grid.Owner, grid.Grid.Bind, out source) || !(source is IComponentCollection)) return new Result(700, ResultSeverity.Error, "Grid " + grid.ID + " is not bound to a collection");
-			IComponentCollection coll = (IComponentCollection)source;
-			Result r = Result.Success;
-			foreach (object key in grid.DeletedKeys)
-			{
-				IComponent c;
-				if (coll.FindByKey(Converter.CastToInt(key), out c).IsNoDataFound) continue;
-				r += c.Delete();
-				r += coll.Remove(c);
-			}
-			return r;
-		}
 	}
 }
 

@@ -54,11 +54,13 @@ namespace Welririx.Hearings.Tests
 			Sql("INSERT INTO CaseHearingAttendee VALUES (6, 3, 'Inspector Reyes', 'Inspector', '')");
 			Sql("CREATE TRIGGER refuse_add BEFORE INSERT ON CaseHearingAttendee WHEN NEW.CaseHearing = 3 BEGIN SELECT RAISE(ABORT, 'refused'); END");
 			Sql("CREATE TRIGGER refuse_remove BEFORE DELETE ON CaseHearingAttendee WHEN OLD.CaseHearing = 3 BEGIN SELECT RAISE(ABORT, 'refused'); END");
-			Run(Lookup, "click PerformSearch", "select gdHearingList 2 3", "click OnAddNewAttendee", "set ebAttendeeName Owner Li", "click OnSaveAttendee");
+			string added = Run(Lookup, "click PerformSearch", "select gdHearingList 2 3", "click OnAddNewAttendee", "set ebAttendeeName Owner Li", "click OnSaveAttendee");
+			Assert.StartsWith("result: Abort due to constraint violation", added);
 			Assert.Equal(0, Count("SELECT COUNT(*) FROM CaseHearingAttendee WHERE Name = 'Owner Li'"));
 			Assert.Contains("window CodeEnforcement/HearingAttendee.aspx", Run("show"));
 
-			Run("click OnCloseAttendee", "click OnRemoveAttendees", "delete gdAttendeeList 2", "click OnDeleteAttendees");
+			string removed = Run("click OnCloseAttendee", "click OnRemoveAttendees", "delete gdAttendeeList 2", "click OnDeleteAttendees");
+			Assert.StartsWith("result: Abort due to constraint violation", removed);
 			Assert.Equal(3, Count("SELECT COUNT(*) FROM CaseHearingAttendee WHERE Name = 'Inspector Reyes'"));
 		}
 
@@ -96,6 +98,16 @@ namespace Welririx.Hearings.Tests
 			Run("user viewer", Lookup, "click PerformSearch", "select gdHearingList 2 4");
 			Assert.Equal("message: Insufficient access to add attendees for hearing(s) '2, 4'. Deselect these hearings.", Run("click OnAddNewAttendee"));
 			Assert.Equal("message: Insufficient access to remove attendees for hearing(s) '2, 4'. Deselect these hearings.", Run("click OnRemoveAttendees"));
+		}
+
+		[Fact]
+		public void RemovingAttendeesOfAHearingThatIsGoneOpensNoList()
+		{
+			ThreeHearings();
+			Run(Lookup, "click PerformSearch", "select gdHearingList 2 3");
+			Sql("DELETE FROM CaseHearing WHERE CaseHearingKey = 3");
+
+			Assert.Equal("result: Hearing Access Validation Failed", Run("click OnRemoveAttendees"));
 		}
 	}
 }

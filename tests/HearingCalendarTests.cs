@@ -58,18 +58,21 @@ namespace Welririx.Hearings.Tests
 		}
 
 		[Fact]
-		public void RescheduleWithAnEmployeeIsRefusedAndWithoutOneMovesTheHearingToMidnightOfTheDate()
+		public void RescheduleWithAnEmployeeIsRefusedAndWithoutOneMovesTheHearingToTheChosenTimeOrItsOwnTimeOnTheDate()
 		{
 			Hearing(2, 3, 3, " ", "Appeal", "2026-05-31 16:30:00");
 			Run("user clerk", OpenCalendar);
 			string refused = Run("calendar reschedule 2 EMP7 2026-06-10");
 			DateTime unchanged = (DateTime)Sql("SELECT ScheduleDateTime FROM CaseHearing WHERE CaseHearingKey = 2");
-			string done = Run("calendar reschedule 2 \"\" \"2026-06-10 14:00\"");
+			string day = Run("calendar reschedule 2 \"\" 2026-06-10");
+			string done = Run("calendar reschedule 2 \"\" \"2026-06-11 14:00\"");
 
 			Assert.Equal("result: Case Hearings cannot be assigned to employees.", refused);
 			Assert.Equal(new DateTime(2026, 5, 31, 16, 30, 0), unchanged);
-			Assert.Equal("  rescheduled 2 2026-06-10 00:00 (reschedulable)", done);
-			Assert.Equal(new DateTime(2026, 6, 10), Sql("SELECT ScheduleDateTime FROM CaseHearing WHERE CaseHearingKey = 2"));
+			Assert.Equal("  rescheduled 2 2026-06-10 16:30 (reschedulable)", day);
+			Assert.Equal("  rescheduled 2 2026-06-11 14:00 (reschedulable)", done);
+			Assert.Equal(new DateTime(2026, 6, 11, 14, 0, 0), Sql("SELECT ScheduleDateTime FROM CaseHearing WHERE CaseHearingKey = 2"));
+			Assert.Equal("", Run("calendar reschedule 9 \"\" 2026-06-10"));
 		}
 
 		[Fact]

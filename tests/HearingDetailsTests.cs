@@ -57,6 +57,16 @@ namespace Welririx.Hearings.Tests
 		}
 
 		[Fact]
+		public void DetailTypeWhoseClassNameHasNoNamespaceIsAddedToo()
+		{
+			Sql("INSERT INTO HearingDetailType VALUES (4, 2, 'Plain note', 'PlainNote', 3, NULL, 2, 2)");
+			string selected = Run("user clerk", OpenViewer, "tab tpgHearingDetailsPage", "click OnAddHearingDetail", "select HearingDetailTypeGrid 4", "click OnGridSelected");
+
+			Assert.Equal("window closed: CodeEnforcement/CaseHearingDetailsPopup.aspx", selected);
+			Assert.Equal(4, Count("SELECT HearingDetailType FROM HearingDetail WHERE CaseHearing = 2"));
+		}
+
+		[Fact]
 		public void DetailTypePopupListsOnlyTheDetailTypesOfTheHearingsType()
 		{
 			Sql("INSERT INTO CaseHearing (CaseHearingKey, \"Case\", HearingType, HearingResult, Name, ScheduleDateTime) VALUES (3, 3, 3, ' ', 'Appeal', '2026-05-04 09:00:00')");
@@ -105,6 +115,26 @@ namespace Welririx.Hearings.Tests
 			Assert.Contains("0 row(s) [HearingDetailKey,", viewer);
 			Assert.Equal(0, Count("SELECT COUNT(*) FROM CaseDetail"));
 			Assert.Equal(0, Count("SELECT COUNT(*) FROM HearingDetail"));
+		}
+
+		[Fact]
+		public void DeleteOfSeveralDetailsRemovesOnlyThoseOfTypesWithTheDeleteRight()
+		{
+			Sql("INSERT INTO CaseDetail VALUES (2, 2, 2), (3, 2, 3)");
+			Sql("INSERT INTO HearingDetail VALUES (2, 2, 2, NULL), (3, 2, 3, NULL)");
+			// Delete for Lien and Witness only, not for Owner and Site visit.
+			Sql("INSERT INTO UserRight VALUES (7, 3, 'CDR/Code Enforcement/Status Codes/Hearing/Hearing Detail/Delete/Status/OPEN'), "
+				+ "(8, 3, 'CDR/Code Enforcement/Case Details/Lien/Delete'), (9, 3, 'CDR/Code Enforcement/Hearing Details/Witness/Delete')");
+			Run("user viewer", OpenViewer, "tab tpgCaseDetailsPage", "delete gridCaseDetails 2", "delete gridCaseDetails 3", "click OnDeleteDetail");
+			Run("tab tpgHearingDetailsPage", "delete gridHearingDetails 2", "delete gridHearingDetails 3", "click OnDeleteHearingDetail");
+			string viewer = Run("show");
+
+			Assert.Equal("2", Sql("SELECT group_concat(CaseDetailKey) FROM CaseDetail"));
+			Assert.Equal("2", Sql("SELECT group_concat(HearingDetailKey) FROM HearingDetail"));
+			Assert.Contains("1 row(s) [CaseDetailKey,", viewer);
+			Assert.Contains("- 2 | Owner", viewer);
+			Assert.Contains("1 row(s) [HearingDetailKey,", viewer);
+			Assert.Contains("- 2 | Site visit |", viewer);
 		}
 	}
 }

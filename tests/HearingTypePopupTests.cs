@@ -85,7 +85,7 @@ namespace Welririx.Hearings.Tests
 		}
 
 		[Fact]
-		public void LitePopupThroughSqlListsMatchingTypesInEffect()
+		public void LitePopupThroughSqlListsMatchingTypesInEffectOrAllWithoutAType()
 		{
 			string abate = Run("user clerk", Popup + " 2 ABATE true", "show");
 
@@ -96,6 +96,10 @@ namespace Welririx.Hearings.Tests
 			string appeal = Run("click OnValidate", Popup + " 1 APPEAL true", "show");
 			Assert.Contains("gdSearch: 1 row(s)", appeal);
 			Assert.Contains("- 3 | APPEAL | Appeal hearing", appeal);
+
+			string anyType = Run("click OnValidate", Popup + " 2 null true", "show");
+			Assert.DoesNotContain("error:", anyType);
+			Assert.Contains("gdSearch: 1 row(s)", anyType);
 		}
 	}
 }
