@@ -48,7 +48,7 @@ namespace Welririx.CDR.CodeEnforcement
         {
             get
             {
-				return ((Context)VContext).InstanceId + "_APPLTYPEKEY";
+				return VContext.InstanceId + "_APPLTYPEKEY";
             }
         }
         #endregion

@@ -137,7 +137,7 @@ namespace Welririx.CDR.CodeEnforcement
             Result retVal = Result.Success;
             try
             {
-                object caseKey = (object)this.GetStateValue("CaseKey");
+                object caseKey = this.GetStateValue("CaseKey");
                 // The child applet gets a key of 0 and the case key, and when it finishes this
                 // list is reloaded.
                 retVal = CallChildApplet("Welririx.CDR.CodeEnforcement.CreateHearingApplet", new EventDelegate(ReloadCaseHearingCollection),

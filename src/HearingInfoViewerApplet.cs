@@ -45,7 +45,7 @@ namespace Welririx.CDR.CodeEnforcement
 		/// The popup source is kept per viewer instance so two open viewers do not overwrite each
 		/// other's target control.
 		/// </summary>
-		protected string SessionPopupSource						{ get { return ((Context)VContext).InstanceId + "_SOURCE"; } }
+		protected string SessionPopupSource						{ get { return VContext.InstanceId + "_SOURCE"; } }
 		protected string CurrentHearingType             { get { return (string)GetStateValue("CurrentHearingType"); } set { SaveStateValue("CurrentHearingType", value); } }
         #endregion
         #region Custom AppletID Overrides
@@ -226,7 +226,7 @@ namespace Welririx.CDR.CodeEnforcement
 						oResult						= base.InfoPreviousButtonClicked( val, windowClosed );
 					}
 
-					if( oResult.IsSuccess && oResult.IsSuccess )
+					if( oResult.IsSuccess )
 					{
 						ICaseHearing hearing			= (ICaseHearing)CompList.GetByID( m_HEARING );
 						if( hearing != null )
@@ -288,7 +288,7 @@ namespace Welririx.CDR.CodeEnforcement
 						oResult						= base.InfoNextButtonClicked( val, windowClosed );
 					}
 
-					if( oResult.IsSuccess && oResult.IsSuccess )
+					if( oResult.IsSuccess )
 					{
 						ICaseHearing hearing			= (ICaseHearing)CompList.GetByID( m_HEARING );
 						if( hearing != null )
@@ -1185,9 +1185,9 @@ namespace Welririx.CDR.CodeEnforcement
 			ICaseHearing oHearing = (ICaseHearing)CompList.GetByID( m_HEARING );
 			if( oHearing != null )
 			{
-				sCaseType						= ((ICaseHearing)CompList.GetByID( m_HEARING )).Case.CaseType.CaseType;
-				sHearingType					= ((ICaseHearing)CompList.GetByID( m_HEARING )).HearingType.HearingType;
-				sStatus							= ((ICaseHearing)CompList.GetByID( m_HEARING )).Case.CaseInfoStatus.Code;
+				sCaseType						= oHearing.Case.CaseType.CaseType;
+				sHearingType					= oHearing.HearingType.HearingType;
+				sStatus							= oHearing.Case.CaseInfoStatus.Code;
 			}
 			// All three of case type, hearing type and status must be non-blank. If the hearing is
 			// missing they stay "", and no attachment rights are set at all.
@@ -1237,9 +1237,9 @@ namespace Welririx.CDR.CodeEnforcement
 			ICaseHearing oHearing = (ICaseHearing)CompList.GetByID( m_HEARING );
 			if( oHearing != null )
 			{
-				sCaseType						= ((ICaseHearing)CompList.GetByID( m_HEARING )).Case.CaseType.CaseType;
-				sHearingType					= ((ICaseHearing)CompList.GetByID( m_HEARING )).HearingType.HearingType;
-				sStatus							= ((ICaseHearing)CompList.GetByID( m_HEARING )).Case.CaseInfoStatus.Code;
+				sCaseType						= oHearing.Case.CaseType.CaseType;
+				sHearingType					= oHearing.HearingType.HearingType;
+				sStatus							= oHearing.Case.CaseInfoStatus.Code;
 			}
 			// Nothing is changed unless case type, hearing type and status are all non-blank.
 			if( ! ( string.IsNullOrEmpty( sCaseType.Trim() ) || string.IsNullOrEmpty( sHearingType.Trim() ) || string.IsNullOrEmpty( sStatus.Trim() ) ) ) 
@@ -1289,9 +1289,9 @@ namespace Welririx.CDR.CodeEnforcement
 			ICaseHearing oHearing = (ICaseHearing)CompList.GetByID( m_HEARING );
 			if( oHearing != null )
 			{
-				sCaseType						= ((ICaseHearing)CompList.GetByID( m_HEARING )).Case.CaseType.CaseType;
-				sHearingType					= ((ICaseHearing)CompList.GetByID( m_HEARING )).HearingType.HearingType;
-				sStatus							= ((ICaseHearing)CompList.GetByID( m_HEARING )).Case.CaseInfoStatus.Code;
+				sCaseType						= oHearing.Case.CaseType.CaseType;
+				sHearingType					= oHearing.HearingType.HearingType;
+				sStatus							= oHearing.Case.CaseInfoStatus.Code;
 			}
 			// Nothing is changed unless case type, hearing type and status are all non-blank.
 			if( ! ( string.IsNullOrEmpty( sCaseType.Trim() ) || string.IsNullOrEmpty( sHearingType.Trim() ) || string.IsNullOrEmpty( sStatus.Trim() ) ) ) 
@@ -1355,7 +1355,7 @@ namespace Welririx.CDR.CodeEnforcement
 			//set access to all tab pages
 			string strBase						= "CDR/Code Enforcement/Case Types/"+strCode+"/Hearing/"+strHearingType+"/View Hearing/";
 			// Set once any tab is granted; it decides whether the access-denied tab is shown.
-			bool bFoundOne						= false;;
+			bool bFoundOne						= false;
 			// Each tab needs both the case-type/hearing-type right and the matching status-code
 			// right for the case's current status.
 			bHaveAccessBase						= CurrentUser.HaveAccRight( strBase + "View Log/View Log/View Log", "CDR/Code Enforcement/Status Codes/Hearing/View Hearing/View Log/View Log/View/Status/" + oCase.CaseInfoStatus.Code );

@@ -360,8 +360,8 @@ namespace Welririx.CDR.CodeEnforcement
 			{
                 // This is the name of the control that receives the chosen type, not a value. Null
                 // becomes an empty string so it can be passed to the child applet.
-                string ctrlName              = (GetControlValueContaining("ebHearingType") == null ? Converter.String_Empty : GetControlValueContaining("ebHearingType").ToString()); ;
-                string strCaseHearingTypeKey = (GetControlValueContaining("ebCaseType")      == null ? Converter.String_Empty : GetControlValueContaining("ebCaseType").ToString()); ;
+                string ctrlName              = (GetControlValueContaining("ebHearingType") == null ? Converter.String_Empty : GetControlValueContaining("ebHearingType").ToString());
+                string strCaseHearingTypeKey = (GetControlValueContaining("ebCaseType")      == null ? Converter.String_Empty : GetControlValueContaining("ebCaseType").ToString());
                 
                 // Stores the requesting source so that OnHearingTypeChange, which runs on a later
                 // request, knows which control to fill.
