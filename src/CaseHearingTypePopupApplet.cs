@@ -324,10 +324,10 @@ namespace Welririx.CDR.CodeEnforcement
                 nPSKey = (int)GetStateValue(PROCESSSTATEKEY);
             }
 
-            string IsSearchFromCaseType = "";
+            string sCurrentPage = "";
             if (GetStateValue(CURRENTPAGE) != null)
             {
-                IsSearchFromCaseType = GetStateValue(CURRENTPAGE).ToString();
+                sCurrentPage = GetStateValue(CURRENTPAGE).ToString();
             }
 
             if (GetStateValue(SEARCHTYPE) != null)
@@ -359,16 +359,16 @@ namespace Welririx.CDR.CodeEnforcement
 
                     string strHearingType = "";
                     string strCaseType = "";
-                    if (IsSearchFromCaseType.Length == 0)
+                    if (sCurrentPage.Length == 0)
                     {
                         strHearingType = GetControlValueContaining("ebHearingType").ToString();
                     }
-                    else if	(IsSearchFromCaseType == "CaseHearingTypePopupLite")
+                    else if	(sCurrentPage == "CaseHearingTypePopupLite")
                     {
                         // A hearing type that no InitView saved reads as "".
                         strHearingType = Converter.CastToString(GetStateValue(HEARINGTYPE));
                     }
-					else if (IsSearchFromCaseType == "CaseHearingTypePopupWCaseType")
+					else if (sCurrentPage == "CaseHearingTypePopupWCaseType")
                     {
                         strHearingType = Converter.CastToString(GetStateValue(HEARINGTYPE));
                         if (strHearingType.Length == 0)
@@ -393,7 +393,7 @@ namespace Welririx.CDR.CodeEnforcement
                     }
                     if (strHearingType.Length > 0)
                     {
-                        if (IsSearchFromCaseType == "CaseHearingTypePopupWCaseType")
+                        if (sCurrentPage == "CaseHearingTypePopupWCaseType")
                         {
                             wheres.Add(new IDOperativeByCommonID("CDR.CodeEnforcement", "CaseHearingType.HearingType", ComparisonOperator.CONTAIN, strHearingType));
                         }
@@ -443,7 +443,7 @@ namespace Welririx.CDR.CodeEnforcement
 
                         // Case type name is selected first only for this page, so the grid shows
                         // it as its first column.
-                        if (IsSearchFromCaseType == "CaseHearingTypePopupWCaseType")
+                        if (sCurrentPage == "CaseHearingTypePopupWCaseType")
                         {
                             conditionSQL.AddSelectColumn("CDR.CodeEnforcement", "CaseHearingType.CaseType.CaseType");
                         }
@@ -464,7 +464,7 @@ namespace Welririx.CDR.CodeEnforcement
                         {
                             // The grid pages read the data from the grid; the Lite page reads the
                             // collection component.
-                            if ((IsSearchFromCaseType.Length == 0) || (IsSearchFromCaseType == "CaseHearingTypePopupWCaseType"))
+                            if ((sCurrentPage.Length == 0) || (sCurrentPage == "CaseHearingTypePopupWCaseType"))
                             {
                                 GridState gridSearch = (GridState)GetControlValue("gdSearch");
                                 if (dsLookupData.Tables.Count > 0)
@@ -484,7 +484,7 @@ namespace Welririx.CDR.CodeEnforcement
                                     }
                                 }
                             }
-                            else if (IsSearchFromCaseType == "CaseHearingTypePopupLite")
+                            else if (sCurrentPage == "CaseHearingTypePopupLite")
                             {
                                 nResult += LoadCaseHearingTypeCollection(dsLookupData);
                             }
@@ -569,10 +569,10 @@ namespace Welririx.CDR.CodeEnforcement
             if (dsLookupData != null)
             {
                 DataTablePager.DataRowCollectionPager drCol = dsLookupData.Tables[0].Rows;
-                ICaseHearingTypeCollection summaryCol = ((ICaseHearingTypeCollection)CompList.GetByID(m_HEARINGTYPECOLLECTION));
-                if (summaryCol != null)
+                ICaseHearingTypeCollection hearingTypeCol = ((ICaseHearingTypeCollection)CompList.GetByID(m_HEARINGTYPECOLLECTION));
+                if (hearingTypeCol != null)
                 {
-                    nResult += summaryCol.Clear();
+                    nResult += hearingTypeCol.Clear();
                     if (nResult.IsSuccess && drCol.Count > 0)
                     {
                         foreach (DataRow dr in drCol)
@@ -591,7 +591,7 @@ namespace Welririx.CDR.CodeEnforcement
                                 if (!dr[4].Equals(DBNull.Value))
                                     hearingType.ExpireDate = (DateTime)dr[4];
 
-                                nResult += summaryCol.Add(hearingType);
+                                nResult += hearingTypeCol.Add(hearingType);
                             }
                         }
                     }

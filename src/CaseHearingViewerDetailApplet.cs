@@ -345,7 +345,7 @@ namespace Welririx.CDR.CodeEnforcement
 
             if (ValidatePageControls())
             {
-                IHearingDetail summary1 = (IHearingDetail)CompList.GetByID(m_HEARINGDETAIL_ID);
+                IHearingDetail hearingDetail = (IHearingDetail)CompList.GetByID(m_HEARINGDETAIL_ID);
 
                 if (r.IsSuccess)
                 {
@@ -358,15 +358,15 @@ namespace Welririx.CDR.CodeEnforcement
 
                     // The case must be loaded before ProcessNextState, so its status can move
                     // after the hearing changes.
-                    r = summary1.UpdateHearingDetail();
+                    r = hearingDetail.UpdateHearingDetail();
 
                     // move the case info state in case the hearing was scheduled, rescheduled, or cancelled
-                    if (!summary1.CaseHearing.Case.IsLoaded) //53226
+                    if (!hearingDetail.CaseHearing.Case.IsLoaded) //53226
                     {
-                        summary1.CaseHearing.Case.Load(); 
+                        hearingDetail.CaseHearing.Case.Load(); 
                     }
                     if (r.IsSuccess)
-                        r += summary1.CaseHearing.Case.ProcessNextState();
+                        r += hearingDetail.CaseHearing.Case.ProcessNextState();
                     if (r.IsSuccess)
                     {
                         // The default save rule runs only when both the update and the state

@@ -460,7 +460,7 @@ namespace Welririx.CDR.CodeEnforcement
         public Result OnHearingTypeChange()
         {
             Result result = Result.Success;
-            int nHearingKey = Converter.CastToInt(GetControlValue("ddbHearingType"));
+            int nHearingTypeKey = Converter.CastToInt(GetControlValue("ddbHearingType"));
             ICaseHearing pHearing = (ICaseHearing)this.CompList.GetByID(m_Hearing);
             if (pHearing != null)
             {
@@ -468,7 +468,7 @@ namespace Welririx.CDR.CodeEnforcement
                 
                 if (pHearing != null && pHearingType != null)
                 {//there are two db calls for this. perhaps will have to change this to single sp 
-                    pHearingType.HearingTypeKey = nHearingKey;
+                    pHearingType.HearingTypeKey = nHearingTypeKey;
                     result = pHearingType.LoadByKey();
                     // A missing type, for example when the dropdown is empty, goes to the message
                     // below instead of filling the hearing.
@@ -494,7 +494,7 @@ namespace Welririx.CDR.CodeEnforcement
 
                         // Saved so OpenSOPWindow can load this type when the hearing itself still
                         // has no type key.
-                        this.SaveStateValue(m_ChgHearTypeKey, nHearingKey);
+                        this.SaveStateValue(m_ChgHearTypeKey, nHearingTypeKey);
 
                     }
                 }

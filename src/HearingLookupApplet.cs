@@ -358,17 +358,17 @@ namespace Welririx.CDR.CodeEnforcement
 			Result result = Welririx.Core.Result.Success;
 			try
 			{
-                // This is the name of the control that receives the chosen type, not a value. Null
-                // becomes an empty string so it can be passed to the child applet.
-                string ctrlName              = (GetControlValueContaining("ebHearingType") == null ? Converter.String_Empty : GetControlValueContaining("ebHearingType").ToString());
-                string strCaseHearingTypeKey = (GetControlValueContaining("ebCaseType")      == null ? Converter.String_Empty : GetControlValueContaining("ebCaseType").ToString());
+                // The typed hearing type and case type filter the popup; null becomes an empty
+                // string so it can be passed to the child applet.
+                string strHearingType        = (GetControlValueContaining("ebHearingType") == null ? Converter.String_Empty : GetControlValueContaining("ebHearingType").ToString());
+                string strCaseType           = (GetControlValueContaining("ebCaseType")      == null ? Converter.String_Empty : GetControlValueContaining("ebCaseType").ToString());
                 
                 // Stores the requesting source so that OnHearingTypeChange, which runs on a later
                 // request, knows which control to fill.
                 VContext.Session[SessionPopupSource] = VContext.SourceID;
                 result = CallChildApplet("Welririx.CDR.CodeEnforcement.CaseHearingTypePopupApplet",
                     new EventDelegate(OnHearingTypeChange),
-                    ctrlName, strCaseHearingTypeKey);
+                    strHearingType, strCaseType);
 
 			}
 			catch (Exception e)
@@ -758,11 +758,10 @@ namespace Welririx.CDR.CodeEnforcement
         
         }
 
-        Result DisableSaveButton(bool Enable, string strNavigationBarID, string strSaveButtonID)
+        Result DisableSaveButton(bool Disable, string strNavigationBarID, string strSaveButtonID)
 		{
 			Result result = Result.Success;
-			// Enable is passed straight through as the disabled flag, so true disables the button.
-			result += Page.AddCommand(new CmdSetInternalButtonDisabled(strNavigationBarID, strSaveButtonID, Enable));
+			result += Page.AddCommand(new CmdSetInternalButtonDisabled(strNavigationBarID, strSaveButtonID, Disable));
 			return result;
 		}
         

@@ -107,14 +107,14 @@ using Welririx.Search;
 
 				try
 				{
-					string caseTypeKey = GetControlValueContaining("ebCaseType").ToString();
-					string hearingTypeKey = GetControlValueContaining("ebHearingType").ToString();
+					string caseType = GetControlValueContaining("ebCaseType").ToString();
+					string hearingType = GetControlValueContaining("ebHearingType").ToString();
 
 					// store parent _SOURCE in session
 					VContext.Session[SessionPopupSource] = VContext.SourceID;
 
 				    result = CallChildApplet("Welririx.CDR.CodeEnforcement.CaseHearingTypePopupApplet",
-						new EventDelegate(OnHearingTypeChange), hearingTypeKey, caseTypeKey);
+						new EventDelegate(OnHearingTypeChange), hearingType, caseType);
 				}
 				catch(Exception exc)
 				{
