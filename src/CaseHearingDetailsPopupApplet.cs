@@ -173,13 +173,8 @@ namespace Welririx.CDR.CodeEnforcement
         {
             // Result is { namespace, class name, key }; the defaults "", "" and 1 are returned
             // when nothing is selected.
-            object[] hearingDetailTypeSelected;
+            object[] hearingDetailTypeSelected = new object[] { "", "", 1 };
             GridState gridState; 
-            object[] values	= new object[3];
-			values[0]		= "";
-			values[1]		= "";
-			values[2]		= 1;
-			hearingDetailTypeSelected	= values;
 
 			string 			fullClassName			= "";
 			

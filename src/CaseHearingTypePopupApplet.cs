@@ -178,8 +178,6 @@ namespace Welririx.CDR.CodeEnforcement
 
             CompList.Add(m_Moniker_HearingType, "CaseHearingType");
 
-            ICaseHearingType obj = (ICaseHearingType)CompList.GetByID("CaseHearingType");
-
             nResult = base.OpenModalWindow(PagePath + "/CaseHearingTypePopupWCaseType.aspx", 740, 396, DialogTitle);
             if (nResult.IsSuccess)
             {

@@ -88,10 +88,7 @@ namespace Welririx.CDR.CodeEnforcement
         {
             
             Welririx.Core.Result result = Welririx.Core.Result.Success;
-            string                     ctrlName;
-            string gvNameContaining = GetControlName(m_HEARING_GRID_ID);
-            
-            ctrlName = gvNameContaining;
+            string ctrlName = GetControlName(m_HEARING_GRID_ID);
 
             GridState grid = GetControlValue(ctrlName) as GridState;
             // validate row selected and Key is valid
@@ -133,10 +130,7 @@ namespace Welririx.CDR.CodeEnforcement
         {
             
             Welririx.Core.Result result = Welririx.Core.Result.Success;
-            string                     ctrlName;
-            string gvNameContaining = GetControlName(m_HEARING_GRID_ID);
-            
-            ctrlName = gvNameContaining;
+            string ctrlName = GetControlName(m_HEARING_GRID_ID);
 
             GridState grid = GetControlValue(ctrlName) as GridState;
             // validate row selected and Key is valid
@@ -173,10 +167,7 @@ namespace Welririx.CDR.CodeEnforcement
         {
             
             Welririx.Core.Result result = Welririx.Core.Result.Success;
-            string ctrlName;
-            string gvNameContaining = GetControlName(m_HEARING_GRID_ID);
-            
-            ctrlName = gvNameContaining;
+            string ctrlName = GetControlName(m_HEARING_GRID_ID);
 
             GridState grid = GetControlValue(ctrlName) as GridState;
             // validate row selected and Key is valid
@@ -274,10 +265,7 @@ namespace Welririx.CDR.CodeEnforcement
             Welririx.Core.Result result = Welririx.Core.Result.Success;
             try
             {
-                string ctrlName;
-                string gvNameContaining = GetControlName(m_HEARING_GRID_ID);
-                
-                ctrlName = gvNameContaining;
+                string ctrlName = GetControlName(m_HEARING_GRID_ID);
                 GridState grid = GetControlValue(ctrlName) as GridState;
                 if (grid == null || grid.SelectedRows == null || grid.SelectedRows.Count == 0)
                 {
@@ -325,7 +313,6 @@ namespace Welririx.CDR.CodeEnforcement
                         result = PerformSearch();
                         if (result.IsSuccess)
                         {
-                            GridState resultGrid = GetControlValueContaining(m_HEARING_GRID_ID) as GridState;
                             if (grid != null) result = grid.ClearSelections();
                         }
                     }
@@ -424,10 +411,7 @@ namespace Welririx.CDR.CodeEnforcement
         public Result OnAddNewAttendee(){
              
             Welririx.Core.Result result = Welririx.Core.Result.Success;
-            string                     ctrlName;
-            string gvNameContaining = GetControlName(m_HEARING_GRID_ID);
-            
-            ctrlName = gvNameContaining;
+            string ctrlName = GetControlName(m_HEARING_GRID_ID);
 
             GridState grid = GetControlValue(ctrlName) as GridState;
             // validate row selected and Key is valid
@@ -463,10 +447,7 @@ namespace Welririx.CDR.CodeEnforcement
         public Result OnRemoveAttendees(){
             
             Welririx.Core.Result result = Welririx.Core.Result.Success;
-            string                     ctrlName;
-            string gvNameContaining = GetControlName(m_HEARING_GRID_ID);
-            
-            ctrlName = gvNameContaining;
+            string ctrlName = GetControlName(m_HEARING_GRID_ID);
 
             GridState grid = GetControlValue(ctrlName) as GridState;
             // validate row selected and Key is valid
@@ -499,10 +480,7 @@ namespace Welririx.CDR.CodeEnforcement
 
         public Result OnDeleteHearings(){
             Welririx.Core.Result result = Welririx.Core.Result.Success;
-            string                     ctrlName;
-            string gvNameContaining = GetControlName(m_HEARING_GRID_ID);
-            
-            ctrlName = gvNameContaining;
+            string ctrlName = GetControlName(m_HEARING_GRID_ID);
             GridState grid = GetControlValue(ctrlName) as GridState;
             // validate row selected and Key is valid
             if (grid == null || grid.SelectedRows == null || grid.SelectedRows.Count == 0)
@@ -664,9 +642,7 @@ namespace Welririx.CDR.CodeEnforcement
         private Result CheckAccessControlForSpecificAction(string CurrentAction, ref ArrayList invalidKeys){
             Result result = Welririx.Core.Result.Success;
             if(CurrentAction != null && CurrentAction.Length > 0){
-                string                     ctrlName;
-                string gvNameContaining = GetControlName(m_HEARING_GRID_ID);
-                ctrlName = gvNameContaining;
+                string ctrlName = GetControlName(m_HEARING_GRID_ID);
 
                 GridState grid = GetControlValue(ctrlName) as GridState;
                 ICaseHearing hearing = (ICaseHearing)NewComponent(m_Moniker_Hearing);
