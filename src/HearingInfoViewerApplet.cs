@@ -792,8 +792,8 @@ namespace Welririx.CDR.CodeEnforcement
             // if Result is empty and Complete On is min, or
             // if Result is not empty and Complete On is not min, then
             // don't require either
-            if( ( strResultText.Length == 0 && dtComplete.CompareTo(new DateTime(1,1,1)) == 0 ) ||
-                ( strResultText.Length > 0  && dtComplete.CompareTo(new DateTime(1,1,1)) != 0 ) )            
+            if( ( strResultText.Length == 0 && dtComplete.CompareTo(DateTime.MinValue) == 0 ) ||
+                ( strResultText.Length > 0  && dtComplete.CompareTo(DateTime.MinValue) != 0 ) )            
             {
 				oResult							+= SetControlAttribute( strReqResultText, "Required", "false" );
 				if( oResult.IsSuccess )
@@ -802,7 +802,7 @@ namespace Welririx.CDR.CodeEnforcement
 				}
             }
             // if result is empty and complete on is not min, then require result
-            else if ( strResultText.Length == 0  && dtComplete.CompareTo(new DateTime(1,1,1)) != 0 )
+            else if ( strResultText.Length == 0  && dtComplete.CompareTo(DateTime.MinValue) != 0 )
             {
 				oResult							+= SetControlAttribute( strReqResultText, "Required", "true" );
 				if( oResult.IsSuccess )
