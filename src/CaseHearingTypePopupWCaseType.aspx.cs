@@ -12,13 +12,10 @@ using Welririx.UI.Web.Events;
 namespace Welririx.CDR.CodeEnforcement
 {
 	/// <summary>
-	/// Summary description for CaseHearingTypePopupWCaseType.
+	/// Search popup for hearing types, with a filter for effective types only.
 	/// </summary>
 	public abstract class CaseHearingTypePopupWCaseType : Welririx.UI.Web.Controls.Page
     {
-		/// <summary>
-		/// Search popup for hearing types, with a filter for effective types only.
-		/// </summary>
 		protected Welririx.UI.Web.Controls.EditBox ebHearingType;
 		protected Welririx.UI.Web.Controls.CheckBox ckEffectiveOnly;
 		protected Welririx.UI.Web.Controls.GridColumn gcDescription;

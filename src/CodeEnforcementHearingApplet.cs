@@ -362,6 +362,6 @@ namespace Welririx.CDR.CodeEnforcement
 			}
 			return str;
 		}
+		#endregion
 	}
 }
-#endregion

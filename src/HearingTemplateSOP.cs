@@ -9,14 +9,11 @@ using Welririx.UI.Web.Events;
 namespace Welririx.CDR.CodeEnforcement
 {
 	/// <summary>
-	/// Summary description for HearingTemplateSOP.
+	/// Code-behind for the hearing SOP template page. It holds the bound controls, and
+	/// Page_Load does nothing.
 	/// </summary>
     public class HearingTemplateSOP : Welririx.UI.Web.Controls.Page
     {
-        /// <summary>
-        /// Code-behind for the hearing SOP template page. It holds the bound controls, and
-        /// Page_Load does nothing.
-        /// </summary>
         protected Welririx.UI.Web.Controls.GroupBox GroupBox1;
         protected Welririx.UI.Web.Controls.NavigationBar NavigationBar1;
 		/// <summary>

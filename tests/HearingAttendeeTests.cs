@@ -6,7 +6,7 @@ using Xunit;
 namespace Welririx.Hearings.Tests
 {
 	/// <summary>
-	/// Attendees of several hearings at once, from the hearing lookup (issue 7). Hearings 2 (RES,
+	/// Attendees of several hearings at once, from the hearing lookup. Hearings 2 (RES,
 	/// ABATE: Inspector Reyes, Judge Moss), 3 (COM, APPEAL: none) and 4 (RES, ABATE: Inspector
 	/// Reyes, Judge Moss) are made through the case viewer.
 	/// </summary>

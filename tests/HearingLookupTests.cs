@@ -6,7 +6,7 @@ using Xunit;
 namespace Welririx.Hearings.Tests
 {
 	/// <summary>
-	/// The hearing lookup (issue 6). Hearings 2 (CE-1001, RES, ABATE, OPEN), 3 (CE-1002, COM,
+	/// The hearing lookup. Hearings 2 (CE-1001, RES, ABATE, OPEN), 3 (CE-1002, COM,
 	/// APPEAL, OPEN) and 4 (CE-1003, RES, ABATE, HEARD) are made through the case viewer.
 	/// </summary>
 	public class HearingLookupTests : HostTest
