@@ -34,10 +34,6 @@ namespace Welririx.CDR.CodeEnforcement
         private const string DialogTitle = "Hearing Type";
         private const string m_Moniker_HearingType = "Welririx.CDR.CodeEnforcement.CaseHearingType";
         private const string m_Moniker_HearingTypeCollection = "Welririx.CDR.CodeEnforcement.CaseHearingTypeCollection";
-        /// <summary>
-        /// Filter list of the current search; PerformSearch starts a new one each time.
-        /// </summary>
-        private DBOperativeCollection wheres;
 
         #region Properties
         /// <summary>
@@ -353,7 +349,7 @@ namespace Welririx.CDR.CodeEnforcement
                     conditionSQL.InitializeQuery();
 
                     // Each search starts from a new filter list.
-                    wheres = new DBOperativeCollection();
+                    DBOperativeCollection wheres = new DBOperativeCollection();
 
                     string strHearingType = "";
                     string strCaseType = "";
